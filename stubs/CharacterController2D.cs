@@ -12,11 +12,11 @@ public class CharacterController2D : MonoBehaviour
     public void move(Vector3 deltaMovement)
     {
         Bounds me = GetComponent<Collider>().bounds;
+        float z = transform.position.z;
         isGrounded = false;
         foreach (Collider other in FindObjectsOfType<Collider>())
         {
             Bounds b = other.bounds;
-            float z = transform.position.z;
             if (other.isTrigger || other.gameObject == gameObject || z < b.min.z || z > b.max.z)
                 continue;
             if (me.max.x + deltaMovement.x <= b.min.x || me.min.x + deltaMovement.x >= b.max.x)

@@ -52,14 +52,20 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        elapsed += Time.deltaTime;
-        Vector3 way = position - transform.position;
-        float step = speed * Time.deltaTime;
-        bool done = fade ? elapsed >= time : way.magnitude <= step;
+        bool done;
         if (fade)
+        {
+            elapsed += Time.deltaTime;
+            done = elapsed >= time;
             guiTexture.color = new Color(0, 0, 0, Mathf.Lerp(from, amount, elapsed / time));
+        }
         else
+        {
+            Vector3 way = position - transform.position;
+            float step = speed * Time.deltaTime;
+            done = way.magnitude <= step;
             transform.position = done ? position : transform.position + way * (step / way.magnitude);
+        }
         if (!done) return;
         Destroy(this);
         if (oncomplete != null)
