@@ -60,7 +60,7 @@ public static class Program
         Make("Main Camera", 0, 0, -10).AddComponent<Camera>();
         GameObject fader = Make("Fader", 0, 0);
         GUITexture overlay = fader.AddComponent<GUITexture>();
-        (overlay.texture, overlay.color, overlay.enabled) = (new Texture2D(1, 1), Color.clear, false);
+        (overlay.texture, overlay.color, overlay.enabled) = (new Texture2D(1, 1), Color.black, true);
         fader.AddComponent<SceneFadeInOut>();
         Make("ReferencePicture", 0, 0).AddComponent<Renderer>();
         Make("Calibration", 0, 0).AddComponent<CalibrateScene>();

@@ -18,9 +18,11 @@ public class SceneFadeInOut : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+         if (sceneStarting)
+            StartScene();
          // Once EndScene has enabled the texture, this keeps the fade to black running every frame
          // until the level loads.
-         if (guiTexture.enabled)
+         else if (guiTexture.enabled)
             EndScene();
 
     }

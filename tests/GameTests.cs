@@ -56,6 +56,7 @@ public class GameTests
     public void ReleasingSpaceReinitialisesTheSensorWithoutFading()
     {
         Load("Calibration 1");
+        Run(120);
         Run(5, KeyCode.Space);
         Assert.DoesNotContain("reinitialised", log.ToString());
         Run(1);
@@ -68,6 +69,7 @@ public class GameTests
     {
         Load("Calibration 1");
         Transform picture = Find("ReferencePicture");
+        Run(120);
         Run(1, KeyCode.A);
         Run(100);
         Assert.InRange(Find("Fader").guiTexture.color.a, 0.5f, 0.95f);
