@@ -48,11 +48,11 @@ public class DoorBehaviour : MonoBehaviour {
             if (color.a > 0f) {
                 // Alpha changes by Time.deltaTime each frame, so a full fade between 0 and 1 takes
                 // about one second.
-                rendererClosed.color = new Color(color.r, color.g, color.b, color.a -= Time.deltaTime);
+                rendererClosed.color = new Color(color.r, color.g, color.b, color.a - Time.deltaTime);
             }
         } else {
             if (color.a < 1f) {
-                rendererClosed.color = new Color(color.r, color.g, color.b, color.a += Time.deltaTime);
+                rendererClosed.color = new Color(color.r, color.g, color.b, color.a + Time.deltaTime);
             }
         }
         CheckCollision();
