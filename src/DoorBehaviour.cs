@@ -107,8 +107,7 @@ public class DoorBehaviour : MonoBehaviour {
             Vector2 pixelUV = hit.textureCoord;
             // UVs run from 0 to 1. On a 256x128 texture, UV (0.5, 0.25) becomes pixel (128, 32).
             pixelUV = new Vector2(pixelUV.x * tex.width, pixelUV.y * tex.height);
-            float b = tex.GetPixel((int)pixelUV.x, (int)pixelUV.y).r;
-            return b == 0f;
+            return tex.GetPixel((int)pixelUV.x, (int)pixelUV.y).r == 0f;
         }
 
         return false;
